@@ -20,7 +20,7 @@ namespace Evritra.CoreTelemetryPlugin
         void Stop();
     }
 
-    public class CoreTelemetryPlugin
+    public class CoreTelemetryPlugin : IPluginV1
     {
         private readonly PluginHostInvokerV1 _pluginHost;
 
