@@ -43,8 +43,7 @@ namespace Evritra.CoreTelemetryPlugin
 
         public void Stop()
         {
-            // Severity 4 is LogSeverity.Debug.
-            _pluginHost.LogMessage(4, "Stop message received by CoreTelemetryPlugin");
+            _pluginHost.LogMessage((int)LogSeverity.Debug, "Stop message received by CoreTelemetryPlugin");
         }
     }
 
